@@ -1,0 +1,38 @@
+using System;
+using System.Windows.Forms;
+using Microsoft.Office.Interop.Outlook;
+
+namespace Pellavan.Integration.Office.Outlook.Utils
+{
+    public static class OutlookUtils
+    {
+        /// <summary>
+        /// Reads a property or field by name through late binding, which COM objects reached only
+        /// through IDispatch need.
+        /// </summary>
+        public static object GetPropertyValue(object item, string propertyName)
+        {
+            try
+            {
+                return item.GetType().InvokeMember(
+                    propertyName,
+                            System.Reflection.BindingFlags.Public
+                    | System.Reflection.BindingFlags.GetProperty
+                    | System.Reflection.BindingFlags.GetField,
+                    null,
+                    item,
+                    null);
+            }
+            catch (System.Exception)
+            {
+                // Rethrowing with a bare throw keeps the original stack trace; failures reach the
+                // caller unchanged.
+                throw;
+            }
+        }
+        public static ManagedWindow ConvertToManaged(IntPtr hWnd)
+        {
+            return new ManagedWindow(hWnd);
+        }
+    }
+}
