@@ -25,6 +25,13 @@ namespace Pellavan.Integration.Office.Outlook
         public static OutlookApplication _Application = null;
         public static COMAddIn _AddIn = null;
 
+        public static void Init(Microsoft.Office.Interop.Outlook.Application application, COMAddIn addIn, Connect addInObject)
+        {
+            _AddInObject = addInObject;
+            _AddIn = addIn;
+            _Application = OutlookApplication.Create(application);
+        }
+
         public static void Shut()
         {
             _AddIn = null;

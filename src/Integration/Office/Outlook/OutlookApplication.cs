@@ -32,6 +32,21 @@ namespace Pellavan.Integration.Office.Outlook
             return new OutlookApplicationVer(application);
         }
 
+        /// <summary>
+        /// Tracks every inspector from now on, and those already open, and shuts down when Outlook
+        /// quits.
+        /// </summary>
+        private void Init()
+        {
+            _Explorers = _Application.Explorers;
+            _Inspectors = _Application.Inspectors;
+            _Inspectors.NewInspector += Inspectors_NewInspector;
+            foreach (Inspector inspector in _Inspectors)
+                Inspectors_NewInspector(inspector, true);
+            ((ApplicationEvents_11_Event)_Application).Quit += Application_Quit;
+            InitJobs();
+        }
+
         public virtual OutlookVersion Version { get { return (OutlookVersion)_Version; } }
 
         protected virtual void Shut()
@@ -73,15 +88,12 @@ namespace Pellavan.Integration.Office.Outlook
     }
 
     /// <summary>
-    /// Subclass whose Version getter ignores the parsed _Version value.
+    /// The application wrapper that Create returns; its Version is the parsed major version.
     /// </summary>
     internal class OutlookApplicationVer : OutlookApplication
     {
         internal OutlookApplicationVer(Microsoft.Office.Interop.Outlook.Application application)
             : base(application)
         { }
-
-        public override OutlookVersion Version
-        { get { return OutlookVersion.Outlook98; } }
     }
 }

@@ -35,6 +35,7 @@ namespace Pellavan.Integration.Office.Outlook.UI
 
             timer = new System.Timers.Timer(3000);
             timer.Elapsed += timer_Elapsed;
+            timer.Start();
         }
 
         void timer_Elapsed(object sender, ElapsedEventArgs e)

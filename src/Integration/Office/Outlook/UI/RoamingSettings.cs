@@ -113,9 +113,12 @@ namespace Pellavan.Integration.Office.Outlook.UI
             string text = node.OwnerDocument.InnerXml;
             storage.Info = text;
         }
+        /// <summary>
+        /// set and del have already written the settings, so this only answers the callback.
+        /// </summary>
         public void saveAsync(object cb)
         {
-            
+            ((dynamic)cb)(new OfficeResult());
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Outlook;
 
@@ -30,6 +31,14 @@ namespace Pellavan.Integration.Office.Outlook.Utils
                 throw;
             }
         }
+        /// <summary>
+        /// Converts an image to the picture type that Office's ribbon image callbacks return.
+        /// </summary>
+        public static stdole.IPictureDisp ImageToPictureDisp(this Image image)
+        {
+            return ImageConverter.ImageToPictureDisp(image);
+        }
+
         public static ManagedWindow ConvertToManaged(IntPtr hWnd)
         {
             return new ManagedWindow(hWnd);
