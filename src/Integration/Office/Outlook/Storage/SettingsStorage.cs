@@ -1,10 +1,13 @@
+using System.Text;
 using Microsoft.Win32;
 using Pellavan.MSO.App.Storage;
 
 namespace Pellavan.Integration.Office.Outlook.Storage
 {
     /// <summary>
-    /// Keeps the settings document as one string value under a key of the current user's registry.
+    /// Keeps the settings document under a key of the current user's registry, as UTF-8 bytes: they
+    /// come back unchanged where a string value would not (Mono's registry files unescape the
+    /// document's entities).
     /// </summary>
     public class SettingsStorage : IStorage
     {
@@ -22,14 +25,15 @@ namespace Pellavan.Integration.Office.Outlook.Storage
             {
                 using (RegistryKey key = Registry.CurrentUser.OpenSubKey(_Key))
                 {
-                    return key == null ? null : key.GetValue(InfoValue) as string;
+                    var bytes = key == null ? null : key.GetValue(InfoValue) as byte[];
+                    return bytes == null ? null : Encoding.UTF8.GetString(bytes);
                 }
             }
             set
             {
                 using (RegistryKey key = Registry.CurrentUser.CreateSubKey(_Key))
                 {
-                    key.SetValue(InfoValue, value);
+                    key.SetValue(InfoValue, Encoding.UTF8.GetBytes(value), RegistryValueKind.Binary);
                 }
             }
         }

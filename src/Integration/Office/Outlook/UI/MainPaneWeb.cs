@@ -35,6 +35,8 @@ namespace Pellavan.Integration.Office.Outlook.UI
 
             timer = new System.Timers.Timer(3000);
             timer.Elapsed += timer_Elapsed;
+            // Elapsed changes the controls, so it is raised on the pane's own thread.
+            timer.SynchronizingObject = this;
             timer.Start();
         }
 

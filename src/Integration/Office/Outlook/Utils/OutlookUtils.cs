@@ -18,6 +18,7 @@ namespace Pellavan.Integration.Office.Outlook.Utils
                 return item.GetType().InvokeMember(
                     propertyName,
                             System.Reflection.BindingFlags.Public
+                    | System.Reflection.BindingFlags.Instance
                     | System.Reflection.BindingFlags.GetProperty
                     | System.Reflection.BindingFlags.GetField,
                     null,
