@@ -15,29 +15,20 @@ namespace Pellavan.Integration
         public void CreateAggregatedInstance(string type, IntPtr pOuter, out IntPtr pInner)
         {
             pInner = IntPtr.Zero;
-            try
+            object inner = null;
+            switch (type.ToUpperInvariant())
             {
-                object inner = null;
-                switch (type.ToUpperInvariant())
-                {
-                    case "ADDIN":
-                        inner = new Connect();
-                        break;
-                    case "CTP":
-                        inner = new MainPaneWeb();
-                        break;
-                }
-                // An unmatched type leaves inner null and is passed to CreateAggregatedObject as
-                // such.
-                pInner = Marshal.CreateAggregatedObject(pOuter, inner);
+                case "ADDIN":
+                    inner = new Connect();
+                    break;
+                case "CTP":
+                    inner = new MainPaneWeb();
+                    break;
             }
-            finally
-            {
-                // The outer object holds the inner object's lifetime, so the extra reference
-                // returned here is dropped before pInner goes back to the caller.
-                if (pInner != IntPtr.Zero)
-                    Marshal.Release(pInner);
-            }
+            // An unmatched type leaves inner null and is passed to CreateAggregatedObject as
+            // such.
+            // The reference that CreateAggregatedObject returns goes to the caller with pInner.
+            pInner = Marshal.CreateAggregatedObject(pOuter, inner);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Office.Interop.Outlook;
@@ -28,6 +29,12 @@ namespace Pellavan.Integration.Tests
                 Assert.False(button.Visible);
                 Assert.IsType<OfficeImpl>(browser.ObjectForScripting);
 
+                // The first navigation, to the app, goes on although no document has loaded yet.
+                typeof(WebBrowser).GetMethod("OnNavigating", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(browser, new object[] { new WebBrowserNavigatingEventArgs(new Uri("https://app.example/pellavan.mso/app/app.html"), "") });
+                Assert.Equal("Loading...", button.Text);
+                Assert.True(browser.Visible);
+
                 // No page has loaded after three seconds.
                 for (int i = 0; i < 60 && browser.Visible; i++)
                     Thread.Sleep(100);
@@ -35,6 +42,29 @@ namespace Pellavan.Integration.Tests
                 Assert.True(button.Visible);
             }
         }
+        [Fact]
+        public void BrowserGrantsUrlActionsOnlyToTheApp()
+        {
+            using (var browser = new Browser())
+            {
+                var site = (IInternetSecurityManager)typeof(Browser).GetMethod("CreateWebBrowserSiteBase", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(browser, null);
+                IntPtr policy = Marshal.AllocHGlobal(4);
+                try
+                {
+                    // URLPOLICY_DISALLOW until the site fills in its answer.
+                    Marshal.WriteInt32(policy, 3);
+                    Assert.Equal(Result.INET_E_DEFAULT_ACTION, site.ProcessUrlAction("https://other.example/page.html", 0x1400, policy, 4, IntPtr.Zero, 0, 0, 0));
+                    Assert.Equal(3, Marshal.ReadInt32(policy));
+                    Assert.Equal(Result.S_OK, site.ProcessUrlAction("https://app.example/pellavan.mso/app/app.html", 0x1400, policy, 4, IntPtr.Zero, 0, 0, 0));
+                    Assert.Equal(0, Marshal.ReadInt32(policy));
+                }
+                finally
+                {
+                    Marshal.FreeHGlobal(policy);
+                }
+            }
+        }
+
         [Fact]
         public void PageReadsAndWritesTheBoundAppointment()
         {

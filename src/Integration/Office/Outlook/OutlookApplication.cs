@@ -53,6 +53,7 @@ namespace Pellavan.Integration.Office.Outlook
         {
             // Derived jobs are stopped before the COM references they may use are cleared.
             ShutJobs();
+            _Explorers = null;
             _Inspectors = null;
             _Application = null;
         }

@@ -33,7 +33,10 @@ namespace Pellavan.Integration.Office.Outlook.UI
 
         protected class BrowserSite : WebBrowserSite, IServiceProvider, IInternetSecurityManager, IDisposable
         {
-            private const string Protocol = "https://";
+            /// <summary>
+            /// Origin of the web app that MainPaneWeb loads; only its pages are granted URL actions.
+            /// </summary>
+            private const string AppHost = "https://app.example/";
 
             public BrowserSite(WebBrowser host)
               : base(host)
@@ -44,7 +47,9 @@ namespace Pellavan.Integration.Office.Outlook.UI
                 if (guid == typeof(IInternetSecurityManager).GUID)
                 {
                     IntPtr objForIUnknown = System.Runtime.InteropServices.Marshal.GetIUnknownForObject(this);
-                    return (Result)System.Runtime.InteropServices.Marshal.QueryInterface(objForIUnknown, ref riid, out service);
+                    Result result = (Result)System.Runtime.InteropServices.Marshal.QueryInterface(objForIUnknown, ref riid, out service);
+                    System.Runtime.InteropServices.Marshal.Release(objForIUnknown);
+                    return result;
                 }
                 service = IntPtr.Zero;
                 return Result.E_NOINTERFACE;
@@ -74,8 +79,11 @@ namespace Pellavan.Integration.Office.Outlook.UI
 
             Result IInternetSecurityManager.ProcessUrlAction(string pwszUrl, uint dwAction, IntPtr pPolicy, uint cbPolicy, IntPtr pContext, uint cbContext, uint dwFlags, uint dwReserved)
             {
-                if (!pwszUrl.ToLowerInvariant().StartsWith(Protocol))
+                if (!pwszUrl.ToLowerInvariant().StartsWith(AppHost))
                     return Result.INET_E_DEFAULT_ACTION;
+                // URLPOLICY_ALLOW
+                if (cbPolicy >= 4)
+                    System.Runtime.InteropServices.Marshal.WriteInt32(pPolicy, 0);
                 return Result.S_OK;
             }
 

@@ -48,7 +48,7 @@ namespace Pellavan.Integration.Office.Outlook.UI
 
         void browser_Navigating(object sender, WebBrowserNavigatingEventArgs e)
         {
-            if(browser.Document == null || !browser.Document.Url.ToString().StartsWith("https://")) {
+            if(!e.Url.ToString().StartsWith("https://")) {
                 this.showBrowser(false);
                 this.navigateBrowser(false);
             } else {
