@@ -15,7 +15,7 @@ namespace Pellavan.Integration.Office.Outlook.UI
         private System.Timers.Timer timer;
         private bool isNavigating;
 
-        private Uri LOGANURI = new Uri("https://app.example/pellavan.mso/app/app.html");
+        private Uri AppUri = new Uri("https://app.example/pellavan.mso/app/app.html");
         internal AppContext _Context;
 
         private Browser browser;
@@ -67,7 +67,7 @@ namespace Pellavan.Integration.Office.Outlook.UI
         {
             if (navigate)
             {
-                browser.Navigate(LOGANURI);
+                browser.Navigate(AppUri);
                 this.btnStop.Text = "Loading...";
             }
             else

@@ -13,12 +13,12 @@ namespace Pellavan.Integration.Office.Outlook.UI
     [ComVisible(true)]
     public class OfficeImpl
     {
-        private OfficeContext ai;
+        private OfficeContext _Context;
 
         public OfficeContext context
         {
-            get { return ai; }
-            set { ai = value; }
+            get { return _Context; }
+            set { _Context = value; }
         }
     }
 
@@ -101,8 +101,7 @@ namespace Pellavan.Integration.Office.Outlook.UI
             StringBuilder sb = new StringBuilder();
             foreach (string addr in host._Context.Addresses)
             {
-                bool hasAny = sb.Length == 0;
-                if (!hasAny)
+                if (sb.Length != 0)
                 {
                     sb.Append(";");
                 }
