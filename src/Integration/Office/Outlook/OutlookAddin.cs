@@ -99,10 +99,10 @@ namespace Pellavan.Integration.Office.Outlook
         {
             if (_AddInObject.CTPFactory == null)
                 return null;
-            var progId = $"Pellavan.MSO.CTP";
+            var progId = "Pellavan.MSO.CTP";
             progId = PatchProgId(progId);
             // Type.Missing tells Office to use its default parent window when none is given.
-            return _AddInObject.CTPFactory.CreateCTP(progId, title, parent != null ? (object)parent : Type.Missing);
+            return _AddInObject.CTPFactory.CreateCTP(progId, title, parent != null ? parent : Type.Missing);
         }
     }
 }
