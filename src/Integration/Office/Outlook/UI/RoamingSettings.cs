@@ -41,16 +41,14 @@ namespace Pellavan.Integration.Office.Outlook.UI
         }
         private XmlNode GetDataNode()
         {
-            string info = storage.Info;
-            return GetDataNode(info);
+            return GetDataNode(storage.Info);
         }
         private object GetJSON(XmlNode node)
         {
             string txt = node.Attributes["v"].InnerText;
             // Strips the three-character "18-" prefix so only the JSON remains.
             txt = txt.Substring(3);
-            object json = JsonConvert.DeserializeObject<object>(txt);
-            return json;
+            return JsonConvert.DeserializeObject<object>(txt);
         }
         private void SetJSON(XmlNode node, dynamic json)
         {
@@ -94,8 +92,7 @@ namespace Pellavan.Integration.Office.Outlook.UI
 
             SetJSON(node, json);
 
-            string text = node.OwnerDocument.InnerXml;
-            storage.Info = text;
+            storage.Info = node.OwnerDocument.InnerXml;
         }
         public void del(string key)
         {
@@ -110,8 +107,7 @@ namespace Pellavan.Integration.Office.Outlook.UI
             json.Remove(key);
             SetJSON(node, json);
 
-            string text = node.OwnerDocument.InnerXml;
-            storage.Info = text;
+            storage.Info = node.OwnerDocument.InnerXml;
         }
         /// <summary>
         /// set and del have already written the settings, so this only answers the callback.
