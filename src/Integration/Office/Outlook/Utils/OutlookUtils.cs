@@ -13,24 +13,15 @@ namespace Pellavan.Integration.Office.Outlook.Utils
         /// </summary>
         public static object GetPropertyValue(object item, string propertyName)
         {
-            try
-            {
-                return item.GetType().InvokeMember(
-                    propertyName,
-                            System.Reflection.BindingFlags.Public
-                    | System.Reflection.BindingFlags.Instance
-                    | System.Reflection.BindingFlags.GetProperty
-                    | System.Reflection.BindingFlags.GetField,
-                    null,
-                    item,
-                    null);
-            }
-            catch (System.Exception)
-            {
-                // Rethrowing with a bare throw keeps the original stack trace; failures reach the
-                // caller unchanged.
-                throw;
-            }
+            return item.GetType().InvokeMember(
+                propertyName,
+                System.Reflection.BindingFlags.Public
+                | System.Reflection.BindingFlags.Instance
+                | System.Reflection.BindingFlags.GetProperty
+                | System.Reflection.BindingFlags.GetField,
+                null,
+                item,
+                null);
         }
         /// <summary>
         /// Converts an image to the picture type that Office's ribbon image callbacks return.
