@@ -1,9 +1,5 @@
-using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
-using System.Reflection.Emit;
-using Microsoft.CSharp;
-using Microsoft.CSharp.RuntimeBinder;
 
 namespace Pellavan.Integration.Office.Outlook.UI
 {
