@@ -196,7 +196,7 @@ namespace Pellavan.Integration.Office.Outlook
         /// GroupPellavanWeb_GetVisible    IRibbonControl
         /// </summary>
         /// <param name="control">IRibbonControl</param>
-        /// <returns>Control visiblity    boolean</returns>
+        /// <returns>Control visibility    boolean</returns>
         public bool GroupPellavanWeb_GetVisible(IRibbonControl control)
         {
             // Always hidden, whatever the window.
@@ -207,7 +207,7 @@ namespace Pellavan.Integration.Office.Outlook
         /// GroupPellavan_GetVisible    IRibbonControl
         /// </summary>
         /// <param name="control">IRibbonControl</param>
-        /// <returns>Control visiblity    boolean</returns>
+        /// <returns>Control visibility    boolean</returns>
         public bool GroupPellavan_GetVisible(IRibbonControl control)
         {
             // Context is the window hosting the ribbon; it is dynamic so Find can bind to the
@@ -274,7 +274,7 @@ namespace Pellavan.Integration.Office.Outlook
         /// ButtonPellavanCTP_GetLabel    IRibbonControl
         /// </summary>
         /// <param name="control">IRibbonControl</param>
-        /// <returns>Control lable    string</returns>
+        /// <returns>Control label    string</returns>
         public string ButtonPellavanCTP_GetLabel(IRibbonControl control)
         {
             return "Calvitor Spaces";
@@ -314,7 +314,7 @@ namespace Pellavan.Integration.Office.Outlook
         /// ButtonPellavanCTP_GetVisible    IRibbonControl
         /// </summary>
         /// <param name="control">IRibbonControl</param>
-        /// <returns>Control visiblity     boolean</returns>
+        /// <returns>Control visibility    boolean</returns>
         public bool ButtonPellavanCTP_GetVisible(IRibbonControl control)
         {
             OutlookInspector outlookInspector = OutlookInspector.Find((dynamic)control.Context);
@@ -365,7 +365,7 @@ namespace Pellavan.Integration.Office.Outlook
         /// ButtonPellavanJoin_GetLabel    IRibbonControl
         /// </summary>
         /// <param name="control">IRibbonControl</param>
-        /// <returns>Control lable    string</returns>
+        /// <returns>Control label    string</returns>
         public string ButtonPellavanJoin_GetLabel(IRibbonControl control)
         {
             return "Join";
@@ -405,7 +405,7 @@ namespace Pellavan.Integration.Office.Outlook
         /// ButtonPellavanJoin_GetVisible    IRibbonControl
         /// </summary>
         /// <param name="control">IRibbonControl</param>
-        /// <returns>Control visibilit    boolean</returns>
+        /// <returns>Control visibility    boolean</returns>
         public bool ButtonPellavanJoin_GetVisible(IRibbonControl control)
         {
             OutlookInspector outlookInspector = OutlookInspector.Find((dynamic)control.Context);
